@@ -82,6 +82,18 @@ namespace SmartTools.UI.Win.WPF
         #region MainWindow Buttons
         private void btnScanMyComputer_Click(object sender, RoutedEventArgs e)
         {
+            AnimateWindowOpener();
+            try
+            {
+                // Scans the root of the drive that holds the system directory.
+                ClearAllWindows();
+                ExecutorDynamicStart(Path.GetPathRoot(Environment.SystemDirectory));
+            }
+            catch (Exception exc)
+            {
+
+                Xceed.Wpf.Toolkit.MessageBox.Show(exc.Message);
+            }
         }
 
         private void btnFolderSelect_Click(object sender, RoutedEventArgs e)
@@ -120,11 +132,10 @@ namespace SmartTools.UI.Win.WPF
                     Forms.SaveFileDialog saveFileDialog = new Forms.SaveFileDialog();
                     saveFileDialog.Title = "Save to a File";
                     saveFileDialog.FileName = dirExpMgr.RootDirectoryInfoformation.DirectoryName;
-                    saveFileDialog.ShowDialog();
 
-                    // The file name is pre-filled with the root directory name, so a cancelled
-                    // dialog can still leave it non-empty and go on to save.
-                    if (saveFileDialog.FileName != "")
+                    // The file name is pre-filled with the root directory name, so only the
+                    // dialog's result tells a confirmed save from a cancelled one.
+                    if (saveFileDialog.ShowDialog() == Forms.DialogResult.OK)
                     {
                         dirExpMgr.Save(saveFileDialog.FileName);
                     }
@@ -143,17 +154,17 @@ namespace SmartTools.UI.Win.WPF
             AnimateWindowOpener();
             try
             {
-                // The manager is replaced before the dialog opens, so cancelling still drops the
-                // previous scan, although the tree keeps showing it.
-                dirExpMgr = new DirectoryExplorerManager();
                 Forms.OpenFileDialog ofdBrowser = new Forms.OpenFileDialog();
                 // The filter shows only files with the compressed extension; the label part and
                 // the pattern part are split by '|'.
-                ofdBrowser.Filter = "Compressed Smart Tool files (*" + CompressionHelper.CompressedFileExtension + "|*" + CompressionHelper.CompressedFileExtension;
+                ofdBrowser.Filter = "Compressed Smart Tool files (*" + CompressionHelper.CompressedFileExtension + ")|*" + CompressionHelper.CompressedFileExtension;
                 ofdBrowser.ShowDialog();
 
                 if (ofdBrowser.FileName != "" && File.Exists(ofdBrowser.FileName))
                 {
+                    // The manager is replaced only once a file is chosen, so cancelling keeps the
+                    // current scan.
+                    dirExpMgr = new DirectoryExplorerManager();
                     ClearAllWindows();
                     LoadTask(ofdBrowser.FileName);
                 }
