@@ -510,9 +510,18 @@ namespace SmartTools.UI.Win.WPF
                             model = infohlper.GetAdvancedFileInfo();
                         });
                     // This continuation and the next are both attached to taskA, not chained to
-                    // each other, so their relative order is not fixed by this code.
+                    // each other, so their relative order is not fixed by this code. A folder that
+                    // is no longer selected, or an analysis that failed, leaves the labels alone.
                     taskA.ContinueWith((antecedent) =>
                         {
+                            if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+                                return;
+                            if (antecedent.IsFaulted)
+                            {
+                                Xceed.Wpf.Toolkit.MessageBox.Show(antecedent.Exception.InnerException.Message);
+                                return;
+                            }
+
                             #region UI Bindings for AdvancedFileInfoModel
 
                             lblGreater10GB.Content = model.FilesGreaterThan10GB;
@@ -566,13 +575,22 @@ namespace SmartTools.UI.Win.WPF
         {
             // The load runs on a pool thread, so RePopulateTree marshals its tree work to the
             // dispatcher itself; the status strings set here are shown by the info-bar loop rather
-            // than written to a control directly.
+            // than written to a control directly. A file that cannot be read is reported here,
+            // since nothing observes this task.
             Task t = new Task(() =>
             {
-                DirectoryExplorerManager.WhatIsHappening = "Loading Information";
-                dirExpMgr.Load(FileName);
-                RePopulateTree();
-                DirectoryExplorerManager.WhatIsHappening = "Load Complete";
+                try
+                {
+                    DirectoryExplorerManager.WhatIsHappening = "Loading Information";
+                    dirExpMgr.Load(FileName);
+                    RePopulateTree();
+                    DirectoryExplorerManager.WhatIsHappening = "Load Complete";
+                }
+                catch (Exception exc)
+                {
+                    DirectoryExplorerManager.WhatIsHappening = "Load Failed";
+                    this.Dispatcher.Invoke((Action)(() => Xceed.Wpf.Toolkit.MessageBox.Show(exc.Message)));
+                }
                 WaitAndShutOffTask();
             });
             t.Start();
@@ -581,18 +599,23 @@ namespace SmartTools.UI.Win.WPF
 
         private void ExtensionExtrationTask(DirectoryExplorerInfo dirInfo)
         {
+            if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+                return;
             txtSearchFiles.IsReadOnly = true;
             Task t = new Task(() =>
                 {
                     DirectoryExplorerManager.WhatIsHappening = "Loading Files..";
-                    // The search handler reads this field from the UI thread, while this task
-                    // assigns it from a pool thread.
-                    _filesInDirectory = dirInfo.GetMeAllFiles;
+                    List<FileExplorerInfo> files = dirInfo.GetMeAllFiles;
 
                     // The Begin* calls queue in order on the dispatcher, so the sort buttons are
                     // disabled first, then the list is bound, then the buttons are enabled again.
+                    // The search data and extension list are set on the UI thread, and only while
+                    // this folder is still selected, so an older task that ends late changes nothing.
                     this.Dispatcher.BeginInvoke((Action)delegate()
                     {
+                        if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+                            return;
+                        _filesInDirectory = files;
                         txtSearchFiles.IsReadOnly = false;
                         btnSortExt_Count.IsEnabled = false;
                         btnSortExt_Name.IsEnabled = false;
@@ -607,6 +630,8 @@ namespace SmartTools.UI.Win.WPF
                     DirectoryExplorerManager.WhatIsHappening = "Binding Extensions..";
                     this.Dispatcher.BeginInvoke((Action)delegate()
                     {
+                        if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+                            return;
                         lstExtension.ItemsSource = currentExtentionInfo;
                         DirectoryExplorerManager.WhatIsHappening = "";
                         this.UpdateLayout();
