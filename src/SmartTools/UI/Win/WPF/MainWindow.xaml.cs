@@ -514,7 +514,7 @@ namespace SmartTools.UI.Win.WPF
                     // is no longer selected, or an analysis that failed, leaves the labels alone.
                     taskA.ContinueWith((antecedent) =>
                         {
-                            if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+                            if (!IsSelectedDirectory(dirInfo))
                                 return;
                             if (antecedent.IsFaulted)
                             {
@@ -599,7 +599,7 @@ namespace SmartTools.UI.Win.WPF
 
         private void ExtensionExtrationTask(DirectoryExplorerInfo dirInfo)
         {
-            if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+            if (!IsSelectedDirectory(dirInfo))
                 return;
             txtSearchFiles.IsReadOnly = true;
             Task t = new Task(() =>
@@ -610,10 +610,10 @@ namespace SmartTools.UI.Win.WPF
                     // The Begin* calls queue in order on the dispatcher, so the sort buttons are
                     // disabled first, then the list is bound, then the buttons are enabled again.
                     // The search data and extension list are set on the UI thread, and only while
-                    // this folder is still selected, so an older task that ends late changes nothing.
+                    // this folder is still selected.
                     this.Dispatcher.BeginInvoke((Action)delegate()
                     {
-                        if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+                        if (!IsSelectedDirectory(dirInfo))
                             return;
                         _filesInDirectory = files;
                         txtSearchFiles.IsReadOnly = false;
@@ -630,7 +630,7 @@ namespace SmartTools.UI.Win.WPF
                     DirectoryExplorerManager.WhatIsHappening = "Binding Extensions..";
                     this.Dispatcher.BeginInvoke((Action)delegate()
                     {
-                        if (((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag != dirInfo)
+                        if (!IsSelectedDirectory(dirInfo))
                             return;
                         lstExtension.ItemsSource = currentExtentionInfo;
                         DirectoryExplorerManager.WhatIsHappening = "";
@@ -646,6 +646,15 @@ namespace SmartTools.UI.Win.WPF
 
                 });
             t.Start();
+        }
+
+        /// <summary>
+        /// Tells whether dirInfo is still the selected node's directory, so that work for an
+        /// older selection that ends late changes nothing.
+        /// </summary>
+        private bool IsSelectedDirectory(DirectoryExplorerInfo dirInfo)
+        {
+            return ((TreeViewItem)trvDirectoryLister.SelectedItem)?.Tag == dirInfo;
         }
 
         private void InfoDisplayTask()
