@@ -49,7 +49,7 @@ namespace SmartTools.Helper.Tests
                 });
                 Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
             }
-            Assert.Same(manager.RootDirectoryInfoformation, Assert.Single(completed));
+            Assert.Same(manager.RootDirectoryInformation, Assert.Single(completed));
             return completed[0];
         }
 
@@ -64,7 +64,7 @@ namespace SmartTools.Helper.Tests
         public void ScanFillsTheRootInPlaceAndReportsEachDirectory()
         {
             DirectoryExplorerManager manager = new DirectoryExplorerManager();
-            DirectoryExplorerInfo rootInfo = manager.RootDirectoryInfoformation;
+            DirectoryExplorerInfo rootInfo = manager.RootDirectoryInformation;
             List<string> progress = new List<string>();
             List<long> rootSizes = new List<long>();
             Dictionary<string, bool> topLevelByName = new Dictionary<string, bool>();
@@ -101,7 +101,7 @@ namespace SmartTools.Helper.Tests
         [Fact]
         public void ExtensionsGroupTheSubtreeIgnoringCase()
         {
-            DirectoryExplorerInfo rootInfo = Scan().RootDirectoryInfoformation;
+            DirectoryExplorerInfo rootInfo = Scan().RootDirectoryInformation;
 
             var extensions = rootInfo.ExtensionsCollectionInfo.OrderBy(e => e.ExtensionName).Select(e => (e.ExtensionName, e.ExtensionCount, e.ExtensionSize));
 
@@ -119,9 +119,9 @@ namespace SmartTools.Helper.Tests
             DirectoryExplorerManager loaded = new DirectoryExplorerManager();
             loaded.Load(fileName + ".stz");
 
-            DirectoryExplorerInfo rootInfo = loaded.RootDirectoryInfoformation;
+            DirectoryExplorerInfo rootInfo = loaded.RootDirectoryInformation;
             Assert.Same(rootInfo, Assert.Single(loaded.CurrentDirectoryStructCollection));
-            Assert.Equal(manager.RootDirectoryInfoformation.DirectoryName, rootInfo.DirectoryName);
+            Assert.Equal(manager.RootDirectoryInformation.DirectoryName, rootInfo.DirectoryName);
             Assert.Equal(100, rootInfo.DirectorySize);
             Assert.Equal(3, rootInfo.TotalDirectories);
             Assert.Equal(70, rootInfo.ListOfDirectory.Single(d => d.DirectoryName == "sub1").DirectorySize);

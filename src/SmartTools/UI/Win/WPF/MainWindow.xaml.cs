@@ -131,7 +131,7 @@ namespace SmartTools.UI.Win.WPF
                 {
                     Forms.SaveFileDialog saveFileDialog = new Forms.SaveFileDialog();
                     saveFileDialog.Title = "Save to a File";
-                    saveFileDialog.FileName = dirExpMgr.RootDirectoryInfoformation.DirectoryName;
+                    saveFileDialog.FileName = dirExpMgr.RootDirectoryInformation.DirectoryName;
 
                     // The file name is pre-filled with the root directory name, so only the
                     // dialog's result tells a confirmed save from a cancelled one.
@@ -215,7 +215,7 @@ namespace SmartTools.UI.Win.WPF
                 dirExpMgr.DirectorySearchPath = path;
 
                 TreeViewItem trvParent = DecorateInitialParentTreeNode();
-                trvParent.Tag = dirExpMgr.RootDirectoryInfoformation;
+                trvParent.Tag = dirExpMgr.RootDirectoryInformation;
                 
                 trvDirectoryLister.Items.Add(trvParent);
                 trvParent.ExpandSubtree();
@@ -238,14 +238,14 @@ namespace SmartTools.UI.Win.WPF
                     {
                         this.Dispatcher.Invoke((Action)(() =>
                         {
-                            DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInfoformation);
+                            DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInformation);
                         }));
                     }
                     else
                     {
                         this.Dispatcher.Invoke((Action)(() =>
                         {
-                            DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInfoformation);
+                            DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInformation);
                         }));
                     }
                 }, (DirectoryExplorerInfo rootDirInfo) =>
@@ -259,7 +259,7 @@ namespace SmartTools.UI.Win.WPF
 
                         // The Tag is set again after the scan so that selecting the root reads the
                         // finished structure.
-                        trvParent.Tag = dirExpMgr.RootDirectoryInfoformation;
+                        trvParent.Tag = dirExpMgr.RootDirectoryInformation;
                         WaitAndShutOffTask();
 
                         btnSave.IsEnabled = true;
@@ -383,7 +383,7 @@ namespace SmartTools.UI.Win.WPF
                 {
                     trvDirectoryLister.Items.Clear();
                     TreeViewItem trvParent = DecorateInitialParentTreeNode();
-                    trvParent.Tag = dirExpMgr.RootDirectoryInfoformation;
+                    trvParent.Tag = dirExpMgr.RootDirectoryInformation;
 
                     trvDirectoryLister.Items.Add(trvParent);
                     trvParent.ExpandSubtree();
@@ -392,9 +392,9 @@ namespace SmartTools.UI.Win.WPF
                     // added.
                     this.UpdateLayout();
 
-                    PopulateDelayedLoadTree(trvParent, dirExpMgr.RootDirectoryInfoformation);
+                    PopulateDelayedLoadTree(trvParent, dirExpMgr.RootDirectoryInformation);
 
-                    DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInfoformation);
+                    DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInformation);
 
                 }));
             }
