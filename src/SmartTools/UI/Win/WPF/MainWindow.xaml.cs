@@ -87,7 +87,7 @@ namespace SmartTools.UI.Win.WPF
             {
                 // Scans the root of the drive that holds the system directory.
                 ClearAllWindows();
-                ExecutorDynamicStart(Path.GetPathRoot(Environment.SystemDirectory));
+                StartScan(Path.GetPathRoot(Environment.SystemDirectory));
             }
             catch (Exception exc)
             {
@@ -109,7 +109,7 @@ namespace SmartTools.UI.Win.WPF
                 if (fbdBrowser.SelectedPath != "")
                 {
                     ClearAllWindows();
-                    ExecutorDynamicStart(fbdBrowser.SelectedPath);
+                    StartScan(fbdBrowser.SelectedPath);
                 }
                 else
                 {
@@ -202,7 +202,7 @@ namespace SmartTools.UI.Win.WPF
         /// Exceptions are thrown upwards for handling inside mainwindow.
         /// </summary>
 
-        public void ExecutorDynamicStart(string path)
+        public void StartScan(string path)
         {
             try
             {
@@ -289,7 +289,7 @@ namespace SmartTools.UI.Win.WPF
         private TreeViewItem DecorateInitialParentTreeNode()
         {
             TreeViewItem parent = new TreeViewItem();
-            parent.Header = PlumbingStackInfo("Searching...", "");
+            parent.Header = BuildNodeHeader("Searching...", "");
             return parent;
         }
 
@@ -297,7 +297,7 @@ namespace SmartTools.UI.Win.WPF
         {
             try
             {
-                // This relies on the header layout built by PlumbingStackInfo: child 0 is the icon
+                // This relies on the header layout built by BuildNodeHeader: child 0 is the icon
                 // and child 1 is the label.
                 Label lblParentFolderName = (Label)((StackPanel)trvParent.Header).Children[1];
                 lblParentFolderName.Content = drParent.DirectoryName + " " + (DirectoryExplorerManager.GetSizeIndicator(drParent.DirectorySize));
@@ -312,18 +312,18 @@ namespace SmartTools.UI.Win.WPF
         /// This builds the whole subtree eagerly, directories before files at each level, unlike
         /// the one-level lazy path through PopulateDelayedLoadTree.
         /// </summary>
-        public void GenerateRecursiveDirectoryTreeNodes(DirectoryExplorerInfo cus, TreeViewItem tv)
+        public void GenerateRecursiveDirectoryTreeNodes(DirectoryExplorerInfo dirInfo, TreeViewItem tv)
         {
             try
             {
-                foreach (var item in cus.ListOfDirectory)
+                foreach (var item in dirInfo.ListOfDirectory)
                 {
                     var newTreeViewItem = DecorateTreeNode(item);
                     tv.Items.Add(newTreeViewItem);
                     GenerateRecursiveDirectoryTreeNodes(item, newTreeViewItem);
                 }
 
-                foreach (var item in cus.ListOfFiles)
+                foreach (var item in dirInfo.ListOfFiles)
                 {
                     var newTreeViewItem = DecorateTreeNode(item);
                     tv.Items.Add(newTreeViewItem);
@@ -345,7 +345,7 @@ namespace SmartTools.UI.Win.WPF
                 // The icon must be cached before the header is built, because the header loads
                 // FileIconName from the cache folder.
                 _icoMgr.AddFileIconCache(fExplorer);
-                newTreeViewItem.Header = PlumbingStackInfo(fExplorer.FileName + convertedSizeIndicator, (@fExplorer.FileIconName));
+                newTreeViewItem.Header = BuildNodeHeader(fExplorer.FileName + convertedSizeIndicator, (@fExplorer.FileIconName));
                 GC.Collect(); ;
                 return newTreeViewItem;
             }
@@ -362,7 +362,7 @@ namespace SmartTools.UI.Win.WPF
                 TreeViewItem newTreeViewItem = new TreeViewItem();
 
                 var convertedSizeIndicator = DirectoryExplorerManager.GetSizeIndicator(dExplorer.DirectorySize);
-                newTreeViewItem.Header = PlumbingStackInfo(dExplorer.DirectoryName + convertedSizeIndicator, (@Path.Combine(ConfigManager.IconCustomCollectionFolder, ConfigManager.FolderIconName)));
+                newTreeViewItem.Header = BuildNodeHeader(dExplorer.DirectoryName + convertedSizeIndicator, (@Path.Combine(ConfigManager.IconCustomCollectionFolder, ConfigManager.FolderIconName)));
                 newTreeViewItem.Tag = dExplorer;
                 GC.Collect(); ;
                 return newTreeViewItem;
@@ -425,7 +425,7 @@ namespace SmartTools.UI.Win.WPF
             }
         }
 
-        private StackPanel PlumbingStackInfo(string content, string ImagePath)
+        private StackPanel BuildNodeHeader(string content, string ImagePath)
         {
             try
             {
@@ -497,8 +497,8 @@ namespace SmartTools.UI.Win.WPF
                     lblFolderCount.Content = dirInfo.TotalDirectories.ToString();
                     lblFileCount.Content = dirInfo.TotalFiles.ToString();
 
-                    InformationHelper infohlper = new InformationHelper();
-                    infohlper.FilesCollection = dirInfo.GetMeAllFiles;
+                    InformationHelper infoHelper = new InformationHelper();
+                    infoHelper.FilesCollection = dirInfo.GetMeAllFiles;
 
                     AdvancedFileInfoModel model = new AdvancedFileInfoModel();
 
@@ -507,7 +507,7 @@ namespace SmartTools.UI.Win.WPF
                     // directly.
                     Task taskA = Task.Factory.StartNew(() =>
                         {
-                            model = infohlper.GetAdvancedFileInfo();
+                            model = infoHelper.GetAdvancedFileInfo();
                         });
                     // This continuation and the next are both attached to taskA, not chained to
                     // each other, so their relative order is not fixed by this code. A folder that
@@ -549,7 +549,7 @@ namespace SmartTools.UI.Win.WPF
                     // computed, because this continuation waits on taskA.
                     var continuationTask = taskA.ContinueWith((antecedent) =>
                         {
-                            ExtensionExtrationTask(dirInfo);
+                            ExtensionExtractionTask(dirInfo);
                         }, TaskScheduler.FromCurrentSynchronizationContext());
                 }
                 else
@@ -597,7 +597,7 @@ namespace SmartTools.UI.Win.WPF
 
         }
 
-        private void ExtensionExtrationTask(DirectoryExplorerInfo dirInfo)
+        private void ExtensionExtractionTask(DirectoryExplorerInfo dirInfo)
         {
             if (!IsSelectedDirectory(dirInfo))
                 return;
