@@ -236,21 +236,21 @@ namespace SmartTools.UI.Win.WPF
                     // does not change the result.
                     if (topLevel)
                     {
-                        this.Dispatcher.Invoke((Action)(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
                             DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInformation);
-                        }));
+                        });
                     }
                     else
                     {
-                        this.Dispatcher.Invoke((Action)(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
                             DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInformation);
-                        }));
+                        });
                     }
                 }, (DirectoryExplorerInfo rootDirInfo) =>
                 {
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                     {
                         // The tree is enabled and saving allowed only once the scan is complete,
                         // so the user cannot expand nodes or save a partial result.
@@ -264,7 +264,7 @@ namespace SmartTools.UI.Win.WPF
 
                         btnSave.IsEnabled = true;
                         trvDirectoryLister.IsEnabled = true;
-                    }));
+                    });
                 });
             }
             catch (Exception exc)
@@ -300,7 +300,7 @@ namespace SmartTools.UI.Win.WPF
                 // This relies on the header layout built by BuildNodeHeader: child 0 is the icon
                 // and child 1 is the label.
                 Label lblParentFolderName = (Label)((StackPanel)trvParent.Header).Children[1];
-                lblParentFolderName.Content = drParent.DirectoryName + " " + (DirectoryExplorerManager.GetSizeIndicator(drParent.DirectorySize));
+                lblParentFolderName.Content = drParent.DirectoryName + " " + DirectoryExplorerManager.GetSizeIndicator(drParent.DirectorySize);
             }
             catch (Exception exc)
             {
@@ -345,8 +345,8 @@ namespace SmartTools.UI.Win.WPF
                 // The icon must be cached before the header is built, because the header loads
                 // FileIconName from the cache folder.
                 _icoMgr.AddFileIconCache(fExplorer);
-                newTreeViewItem.Header = BuildNodeHeader(fExplorer.FileName + convertedSizeIndicator, (@fExplorer.FileIconName));
-                GC.Collect(); ;
+                newTreeViewItem.Header = BuildNodeHeader(fExplorer.FileName + convertedSizeIndicator, fExplorer.FileIconName);
+                GC.Collect();
                 return newTreeViewItem;
             }
             catch (Exception exc)
@@ -362,9 +362,9 @@ namespace SmartTools.UI.Win.WPF
                 TreeViewItem newTreeViewItem = new TreeViewItem();
 
                 var convertedSizeIndicator = DirectoryExplorerManager.GetSizeIndicator(dExplorer.DirectorySize);
-                newTreeViewItem.Header = BuildNodeHeader(dExplorer.DirectoryName + convertedSizeIndicator, (@Path.Combine(ConfigManager.IconCustomCollectionFolder, ConfigManager.FolderIconName)));
+                newTreeViewItem.Header = BuildNodeHeader(dExplorer.DirectoryName + convertedSizeIndicator, Path.Combine(ConfigManager.IconCustomCollectionFolder, ConfigManager.FolderIconName));
                 newTreeViewItem.Tag = dExplorer;
-                GC.Collect(); ;
+                GC.Collect();
                 return newTreeViewItem;
             }
             catch (Exception exc)
@@ -379,7 +379,7 @@ namespace SmartTools.UI.Win.WPF
             {
                 // Everything runs in one dispatcher call because LoadTask calls this from a pool
                 // thread. Only the root level is built here; deeper levels load on selection.
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     trvDirectoryLister.Items.Clear();
                     TreeViewItem trvParent = DecorateInitialParentTreeNode();
@@ -396,7 +396,7 @@ namespace SmartTools.UI.Win.WPF
 
                     DecorateParentTreeNode(trvParent, dirExpMgr.RootDirectoryInformation);
 
-                }));
+                });
             }
             catch (Exception exc)
             {
@@ -547,7 +547,7 @@ namespace SmartTools.UI.Win.WPF
 
                     // The extension and search data are loaded only after the size bands are
                     // computed, because this continuation waits on taskA.
-                    var continuationTask = taskA.ContinueWith((antecedent) =>
+                    taskA.ContinueWith((antecedent) =>
                         {
                             ExtensionExtractionTask(dirInfo);
                         }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -666,7 +666,7 @@ namespace SmartTools.UI.Win.WPF
                     // Invoke, so updates arrive at the pace the dispatcher can serve them.
                     while (true)
                     {
-                        this.Dispatcher.Invoke((Action)delegate()
+                        this.Dispatcher.Invoke(delegate()
                         {
                             lblInfoBar.Content = DirectoryExplorerManager.WhatIsHappening;
                         });
@@ -682,7 +682,7 @@ namespace SmartTools.UI.Win.WPF
                     // The status text stays visible for 3 seconds before it is cleared and the
                     // window shrinks back.
                     Thread.Sleep(3000);
-                    this.Dispatcher.Invoke((Action)delegate()
+                    this.Dispatcher.Invoke(delegate()
                     {
                         DirectoryExplorerManager.WhatIsHappening = "";
                         this.UpdateLayout();
@@ -823,7 +823,7 @@ namespace SmartTools.UI.Win.WPF
 
                 while (runner)
                 {
-                    this.Dispatcher.Invoke((Action)delegate()
+                    this.Dispatcher.Invoke(delegate()
                     {
                         if (IsFirstLevel)
                         {
@@ -867,7 +867,7 @@ namespace SmartTools.UI.Win.WPF
 
                 while (runner)
                 {
-                    this.Dispatcher.Invoke((Action)delegate()
+                    this.Dispatcher.Invoke(delegate()
                     {
                         if (IsFirstLevel)
                         {
